@@ -69,6 +69,7 @@ public class JobTests
 		Run("BolfotoShowerDual", "wait 0.1");
 		Assert.Equal(new[] { "2" }, new[] { "1", "2", "3" }.Where(Active));
 		Assert.True(Player.Find("to 1").transform.forward.z < -0.99f);
+		Assert.Equal(0.5f, Player.Find("to 1/circle").transform.localScale.x);
 		Do("look to 1", "wait 0.9");
 		Assert.True(Player.Find("to 1/circle").transform.localScale.x > 0.9f);
 		Assert.Equal(new Vector3(0, 0, 0), Rig);
@@ -76,6 +77,7 @@ public class JobTests
 		Assert.Equal(new Vector3(0, 0, 10), Rig);
 		Assert.Equal(new[] { "1" }, new[] { "1", "2", "3" }.Where(Active));
 		Assert.Equal(1, MaterialOf("1/left/photo").color.a);
+		Assert.Equal(0, MaterialOf("2/left/photo").color.a);
 		Assert.Equal(new[] { "to 2" }, new[] { "to 1", "to 2", "to 3" }.Where(Active));
 	}
 
@@ -106,10 +108,11 @@ public class JobTests
 		Assert.Equal(LayerMask.NameToLayer("Left"), Player.Find("2/right").layer);
 		Player.Do("key Return");
 		Assert.Equal(LayerMask.NameToLayer("Left"), Player.Find("2/left").layer);
+		string[] eyes = { "2/left", "2/right" };
 		Player.Do("key I");
-		Assert.Equal(new Vector3(1, 1, 1), Player.Find("2/right").transform.localScale);
+		Assert.All(eyes, eye => Assert.Equal(new Vector3(1, 1, 1), Player.Find(eye).transform.localScale));
 		Player.Do("key I");
-		Assert.Equal(new Vector3(-1, 1, 1), Player.Find("2/left").transform.localScale);
+		Assert.All(eyes, eye => Assert.Equal(new Vector3(-1, 1, 1), Player.Find(eye).transform.localScale));
 	}
 
 	[Fact]
@@ -145,7 +148,7 @@ public class JobTests
 		Assert.Equal("left.JPG", left.textures["_LeftTex"].name);
 		Assert.Equal("right.JPG", MaterialOf("Bolfoto/right").textures["_RightTex"].name);
 		Assert.Equal("fade ramp", left.textures["_FadeTex"].name);
-		Assert.Equal(new Vector2(-1, 0.5f), MaterialOf("Bolfoto/right").textureScales["_LeftTex"]);
+		Assert.All(new[] { "Bolfoto/left", "Bolfoto/right" }, eye => Assert.Equal(new[] { new Vector2(-1, 0.5f), new Vector2(-1, 0.5f) }, MaterialOf(eye).textureScales.Values));
 
 		// Before timeToPass has passed, Space changes no photo.
 		Player.Do("key Space");
