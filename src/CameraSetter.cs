@@ -7,7 +7,7 @@ public class CameraSetter : MonoBehaviour {
 	
 void Update ()
 {	
-	if (Input.touchCount > 0 || Input.GetKeyDown(KeyCode.Space))
+	if ((Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began) || Input.GetKeyDown(KeyCode.Space))
 	{
 		StartCoroutine(LoadScene());
 	}
@@ -15,7 +15,7 @@ void Update ()
 
 IEnumerator LoadScene()
 {
-    Touch touch  = Input.GetTouch(0);
+    Touch touch  = Input.touchCount > 0 ? Input.GetTouch(0) : new Touch();
     GetComponent<Renderer>().material.mainTexture = loadingSceneTexture;
     GetComponent<Renderer>().material.SetTexture("_EmissionMap",loadingSceneTexture);
     // Three end-of-frame waits let the loading texture get drawn before the blocking level load

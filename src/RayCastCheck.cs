@@ -17,7 +17,7 @@ public class RayCastCheck : MonoBehaviour {
         // With a zero local position under the camera, forward is the gaze direction used for the
         // raycast.
         this.transform.parent = GameObject.Find("Dive_Camera").transform;
-        this.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        this.transform.localRotation = Quaternion.identity;
         this.transform.localPosition = new Vector3(0f, 0f, 0f);
         previousPosition = ovrCameraSetup.localPosition;
     }
@@ -59,12 +59,15 @@ public class RayCastCheck : MonoBehaviour {
                     {
                         // Every child's parent is currentTarget. So this sets currentSphere to
                         // currentTarget when it has children, and otherwise leaves it unchanged.
-                        foreach (Transform tempTarget in currentTarget)
+                        if (currentTarget)
                         {
-                            currentSphere = tempTarget.parent;
-                        }
+                            foreach (Transform tempTarget in currentTarget)
+                            {
+                                currentSphere = tempTarget.parent;
+                            }
 
-                        StartCoroutine(DisableObjectAfterSeconds(currentTarget.gameObject));
+                            StartCoroutine(DisableObjectAfterSeconds(currentTarget.gameObject));
+                        }
                         currentTarget = forcedNavPoint.GetComponent<LookAtMainCamera>().originalParent;
                         targetSphere = forcedNavPoint.GetComponent<LookAtMainCamera>().originalParent;
                         targetPosition = currentTarget.position;
@@ -86,7 +89,7 @@ public class RayCastCheck : MonoBehaviour {
                     {
                         RaycastHit hit2 = new RaycastHit();
                         Ray ray = mainCamera.ScreenPointToRay(Input.GetTouch(0).position);
-                        if (Physics.Raycast(ray, out hit2, 1000))
+                        if (Physics.Raycast(ray, out hit2, 1000) && hit2.transform.tag.Equals("Identifiers"))
                         {
                             forcedSphere = hit2.transform.GetComponent<LookAtMainCamera>().originalParent;
                             // The glide starts from where the camera was at the moment of the
@@ -115,12 +118,15 @@ public class RayCastCheck : MonoBehaviour {
                             // exactly 1.
                             if (hit.transform.GetComponent<NavPoint>().progress == 1f)
                             {
-                                    foreach (Transform tempTarget in currentTarget)
+                                    if (currentTarget)
                                     {
-                                            currentSphere = tempTarget.parent;
-                                    }
+                                            foreach (Transform tempTarget in currentTarget)
+                                            {
+                                                    currentSphere = tempTarget.parent;
+                                            }
 
-                                    StartCoroutine(DisableObjectAfterSeconds(currentTarget.gameObject));
+                                            StartCoroutine(DisableObjectAfterSeconds(currentTarget.gameObject));
+                                    }
                                     currentTarget = hit.transform.GetComponent<LookAtMainCamera>().originalParent;
                                     targetSphere = hit.transform.GetComponent<LookAtMainCamera>().originalParent;
                                     targetPosition = currentTarget.position;

@@ -181,7 +181,7 @@ namespace UnityEngine
 
 		public static int touchCount => touches.Count;
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static Touch GetTouch(int index) => index < touches.Count ? touches[index] : new Touch();
+		public static Touch GetTouch(int index) => index < touches.Count ? touches[index] : throw new ArgumentException("Index out of bounds.");
 	}
 
 	public static class Screen

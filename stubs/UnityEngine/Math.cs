@@ -74,11 +74,13 @@ namespace UnityEngine
 		// Rotations here are kept normalised, so the inverse is the conjugate.
 		internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-		// A zero quaternion becomes the identity.
+		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
+		// A zero quaternion is no rotation: it normalises to NaN.
 		internal Quaternion Normalized()
 		{
 			float m = MathF.Sqrt(x * x + y * y + z * z + w * w);
-			return m > 0 ? new Quaternion(x / m, y / m, z / m, w / m) : new Quaternion(0, 0, 0, 1);
+			return new Quaternion(x / m, y / m, z / m, w / m);
 		}
 
 		// The rotation whose z axis is forward and whose y axis lies towards upwards.
