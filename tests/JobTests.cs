@@ -92,6 +92,17 @@ public class JobTests
 	}
 
 	[Theory]
+	[InlineData("BolfotoShowerDual", "look to 1")]
+	[InlineData("BolfotoShowerMono", "touch 640 329")]
+	public void AGazeOrATapWithNoCurrentTargetStillMovesTheRig(string scene, string input)
+	{
+		Run(scene, "wait 0.1");
+		GameObject.Find("Gaze").GetComponent<RayCastCheck>().currentTarget = null;
+		Do(input, "wait 4");
+		Assert.Equal(new Vector3(0, 0, 10), Rig);
+	}
+
+	[Theory]
 	[InlineData("BolfotoShowerMono", 10)]
 	[InlineData("BolfotoShowerDual", 0)]
 	public void ATapOnAMarkerMovesTheRigInMonoOnly(string scene, float z)
