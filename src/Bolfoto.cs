@@ -142,20 +142,20 @@ public class Bolfoto : MonoBehaviour {
         if (Input.GetKeyDown(KeyCode.Space) && timePassed > timeToPass)
         {
             timePassed = 0;
-            bool atList = false;
+            bool atListEnd = false;
             // _RightTex holds the current photo and _LeftTex the next one. At the last index the
             // next photo wraps to index 0; with three textures, index 2 fades to 0. The list needs
             // at least one texture.
             if (currentBolfotoIndex >= bolfotoTextures.Count-1)
             {
-                atList = true;
+                atListEnd = true;
             }
             
             foreach (Transform i in this.transform)
             {
                 if (i.gameObject.name.Contains("left"))
                 {
-                    if (atList)
+                    if (atListEnd)
                     {
                         i.gameObject.GetComponent<Renderer>().material.SetTexture("_LeftTex",bolfotoTextures[0]);
                         i.gameObject.GetComponent<Renderer>().material.SetTexture("_RightTex",bolfotoTextures[currentBolfotoIndex]);
@@ -170,7 +170,7 @@ public class Bolfoto : MonoBehaviour {
                 }
                 else if (i.gameObject.name.Contains("right"))
                 {
-                    if (atList)
+                    if (atListEnd)
                     {
                         i.gameObject.GetComponent<Renderer>().material.SetTexture("_LeftTex",bolfotoTextures[0]);
                         i.gameObject.GetComponent<Renderer>().material.SetTexture("_RightTex",bolfotoTextures[currentBolfotoIndex]);
@@ -185,7 +185,7 @@ public class Bolfoto : MonoBehaviour {
                 }
             }
             currentBolfotoIndex++;
-            if (atList)
+            if (atListEnd)
             {
                 currentBolfotoIndex = 0;
             }
