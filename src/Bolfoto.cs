@@ -221,9 +221,9 @@ public class Bolfoto : MonoBehaviour {
     /// Linear remap. Map(5,0,10,0,100) = 50. Equal InMin and InMax divide by zero and give infinity
     /// or NaN.
     /// </summary>
-    float Map(float Value,float InMin,float InMax,float OutMin, float Outmax)
+    float Map(float Value,float InMin,float InMax,float OutMin, float OutMax)
     {
-        return (Value - InMin) * (Outmax - OutMin)/(InMax - InMin) + OutMin;
+        return (Value - InMin) * (OutMax - OutMin)/(InMax - InMin) + OutMin;
     }
 	
 	public void FadeOut()
